@@ -259,8 +259,6 @@ namespace EvleRen.Common
                     {
                         fileName = Path.Combine(zipedFolder, theEntry.Name);
 
-                        // The writer is reassigned for each entry but only the last one is closed
-                        // in the finally block.
                         streamWriter = File.Create(fileName);
 
                         int size = 2048;
@@ -284,6 +282,7 @@ namespace EvleRen.Common
                         }
 
                         streamWriter.Flush();
+                        streamWriter.Close();
                     }
                 }
             }

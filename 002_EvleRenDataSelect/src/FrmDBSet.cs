@@ -11,7 +11,7 @@ namespace EvleRen.Data.Select
         private DBInfo _DBinfo = new DBInfo("Microsoft SQL Server", "");
         private bool sqlconnnchange = true;
 
-        private DatabaseType currentdatabasetype = DatabaseType.SqlServer;
+        private DatabaseType currentdatabasetype = DatabaseType.MSSQLServer;
 
         /// <summary>
         /// Only ShowPanel assigns this. It is the panel whose connection string is read and
@@ -130,12 +130,12 @@ namespace EvleRen.Data.Select
             AllPance_Visible_False();
             switch (dtype)
             {
-                case DatabaseType.SqlServer:
+                case DatabaseType.MSSQLServer:
                     gcMSSqlServer.Visible = true;
                     ClientSize = new System.Drawing.Size(350, 399);
                     CurrDbseting = gcMSSqlServer;
                     break;
-                case DatabaseType.OLEDB:
+                case DatabaseType.OleDBSupported:
                     gcOLEDB.Visible = true;
                     ClientSize = new System.Drawing.Size(350, 333);
                     CurrDbseting = gcOLEDB;

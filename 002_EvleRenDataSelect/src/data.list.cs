@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Data;
-using EvleRen.WebDataAccess;
 
 namespace EvleRen.Data.Select
 {
@@ -37,17 +36,17 @@ namespace EvleRen.Data.Select
             dr = dtdis.NewRow();
             dr[0] = "Microsoft SQL Server";
             dr[1] = "通过.Net Framework数据提供程序连接到 Microsoft SQL Server2000 或是 2005.";
-            dr[2] = DatabaseType.MsSql;
+            dr[2] = DatabaseType.MSSQLServer;
             dtdis.Rows.Add(dr);
             dr = dtdis.NewRow();
             dr[0] = "Microsoft Access 数据库文件";
             dr[1] = "通过OLE DB的.Net Framework数据提供程序连接到Microsoft Access 数据库文件.";
-            dr[2] = DatabaseType.MsAccess;
+            dr[2] = DatabaseType.OleDBSupported;
             dtdis.Rows.Add(dr);
             dr = dtdis.NewRow();
             dr[0] = "IBM DB2 数据库";
             dr[1] = "通过IBM.DB.CONNECT数据提供程序连接到IBM DB2 数据库 9.2.";
-            dr[2] = DatabaseType.IBMDB2;
+            dr[2] = DatabaseType.DB2;
             dtdis.Rows.Add(dr);
             dr = dtdis.NewRow();
             dr[0] = "Oracle 数据库";
@@ -75,14 +74,14 @@ namespace EvleRen.Data.Select
         /// <returns></returns>
         public DatabaseType GetDatabyName(string name)
         {
-            // An empty name and an unknown name both fall back to MsSql.
+            // An empty name and an unknown name both fall back to MSSQLServer.
             if (string.IsNullOrEmpty(name))
-                return DatabaseType.MsSql;
+                return DatabaseType.MSSQLServer;
             // Single quotes are doubled so a name containing one stays a valid DataTable.Select
             // literal.
             DataRow[] drs = dtdis.Select("Name = '" + name.Replace("'", "''") + "'");
             if (drs.Length == 0)
-                return DatabaseType.MsSql;
+                return DatabaseType.MSSQLServer;
             return (DatabaseType)drs[0][2];
         }
 

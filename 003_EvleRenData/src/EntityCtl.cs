@@ -176,12 +176,17 @@ namespace EvleRen.Data
 
 		#region SelectNode 获得指定节点
 		/// <summary>
+		/// 代码生成配置文件,与XSLT模板一起放在程序目录下
+		/// </summary>
+		private const string XSLTConfigFile = "XSLT.xml";
+
+		/// <summary>
 		/// 获得指定节点
 		/// </summary>
 		/// <returns></returns>
 		public static XmlNode SelectNode(string path)
 		{
-			string filepath = @"我注释了!!!";
+			string filepath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, XSLTConfigFile);
 			XmlDocument myXml = new XmlDocument();
 			// With no resolver, external DTDs and entities are not fetched while loading.
 			myXml.XmlResolver = null;
@@ -245,7 +250,20 @@ namespace EvleRen.Data
 		/// <returns></returns>
 		private static ArrayList GenerateSourceCode(ArrayList path, string textbox, string namespacestr, string FullName)
 		{
-			return null;
+			ArrayList codes = new ArrayList();
+			foreach (string xsltName in path)
+			{
+				XslTransform xslt = new XslTransform();
+				xslt.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, xsltName));
+
+				// 命名空间和全名作为根节点的属性交给模板
+				XmlDocument document = new XmlDocument();
+				document.LoadXml(textbox);
+				document.DocumentElement.SetAttribute("namespace", namespacestr);
+				document.DocumentElement.SetAttribute("fullname", FullName);
+				codes.Add(TransferToXml(document, xslt));
+			}
+			return codes;
 		}
 
 		/// <summary>

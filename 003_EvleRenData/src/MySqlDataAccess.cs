@@ -30,6 +30,11 @@ namespace EvleRen.Data
         {
             get { return DatabaseType.MySQL; }
         }
+
+        public override IDbConnection DbConnection
+        {
+            get { return null; }
+        }
         #endregion
 
         #region Method
@@ -68,10 +73,16 @@ namespace EvleRen.Data
                 {
                     for (int i = 0; i < sqlStruct.ParamFields.Length; i++)
                     {
-                        // Unlike the SQL Server provider, every generated parameter reads the
-                        // row's Original version, so a row that was added and never accepted has
-                        // no Original value and the indexer throws.
-                        commandParameters.Add(sqlStruct.ParamFields[i].ParamName, row[sqlStruct.ParamFields[i].FieldName, DataRowVersion.Original]);
+                        // A parameter name whose second character is '_' takes the row's Original
+                        // version; any other name takes the current value.
+                        if (sqlStruct.ParamFields[i].ParamName.IndexOf('_') != 1)
+                        {
+                            commandParameters.Add(sqlStruct.ParamFields[i].ParamName, row[sqlStruct.ParamFields[i].FieldName]);
+                        }
+                        else
+                        {
+                            commandParameters.Add(sqlStruct.ParamFields[i].ParamName, row[sqlStruct.ParamFields[i].FieldName, DataRowVersion.Original]);
+                        }
                     }
                     PrepareCommand(cmd, conn, null, CommandType.Text, sqlStruct.SqlString, commandParameters);
                 }
@@ -337,7 +348,7 @@ namespace EvleRen.Data
             if (conn.State != ConnectionState.Open)
                 conn.Open();
             // Colons are rewritten to "@", the MySQL connector's parameter prefix, including any
-            // colons inside literals.
+            // colons inside literals; parameter names get the same prefix below.
             commandText = commandText.Replace(":", "@");
             cmd.CommandType = commandType;
             cmd.CommandText = commandText;
@@ -350,7 +361,7 @@ namespace EvleRen.Data
             {
                 for (int i = 0; i < commandParameters.Count; i++)
                 {
-                    cmd.Parameters.Add(new MySqlParameter(commandParameters[i].ParameterName, commandParameters[i].Value));
+                    cmd.Parameters.Add(new MySqlParameter(commandParameters[i].ParameterName.Replace(":", "@"), commandParameters[i].Value));
                     cmd.Parameters[i].Direction = commandParameters[i].Direction;
                 }
             }

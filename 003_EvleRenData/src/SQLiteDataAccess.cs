@@ -290,8 +290,8 @@ namespace EvleRen.Data
                 for (int i = 0; i < commandParameters.Count; i++)
                 {
                     // Parameters are added in the same order as commandParameters, which the
-                    // output copy-back relies on.
-                    cmd.Parameters.Add(new SQLiteParameter(commandParameters[i].ParameterName, commandParameters[i].Value));
+                    // output copy-back relies on; their ':' prefix becomes '@' like the text's.
+                    cmd.Parameters.Add(new SQLiteParameter(commandParameters[i].ParameterName.Replace(":", "@"), commandParameters[i].Value));
                     cmd.Parameters[i].Direction = commandParameters[i].Direction;
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Windows.Forms;
-using EvleRen.WebDataAccess;
 using EvleRen.Common;
 
 namespace EvleRen.Data.Select.Controls
