@@ -10,14 +10,14 @@ work=$(mktemp -d)
 port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
 mariadb-install-db --no-defaults --user=root --datadir="$work/data" --auth-root-authentication-method=socket > "$work/install.log"
 mariadbd --no-defaults --user=root --datadir="$work/data" --socket="$work/mysqld.sock" --pid-file="$work/mysqld.pid" \
-    --bind-address=127.0.0.1 --port="$port" > "$work/mysqld.log" 2>&1 &
+    --character-set-server=utf8mb4 --bind-address=127.0.0.1 --port="$port" > "$work/mysqld.log" 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null; wait $server 2>/dev/null; rm -rf "$work"' EXIT
 for i in $(seq 60); do
     mariadb-admin --socket="$work/mysqld.sock" ping > /dev/null 2>&1 && break
     sleep 1
 done
-mariadb --socket="$work/mysqld.sock" -e "CREATE DATABASE evleren; CREATE USER 'evleren'@'127.0.0.1' IDENTIFIED BY 'evleren-test'; GRANT ALL ON evleren.* TO 'evleren'@'127.0.0.1';"
+mariadb --socket="$work/mysqld.sock" -e "CREATE DATABASE evleren CHARACTER SET utf8mb4; CREATE USER 'evleren'@'127.0.0.1' IDENTIFIED BY 'evleren-test'; GRANT ALL ON evleren.* TO 'evleren'@'127.0.0.1';"
 export EVLEREN_MYSQL="Server=127.0.0.1;Port=$port;Database=evleren;User Id=evleren;Password=evleren-test"
 
 xvfb-run -a dotnet test tests/EvleRen.Tests.csproj --no-build "$@"
