@@ -128,7 +128,7 @@ namespace EvleRen.Tests
             Assert.Equal(new object[] { "张三", "20" }, table.Rows[0].ItemArray);
             Assert.Equal(new object[] { "AB", "30" }, table.Rows[1].ItemArray);
             Assert.Equal("&#65;&#66;", WebRuleHelper.GetTableFromZone(zone, rules, false).Rows[1]["name"]);
-            Assert.Equal(0, WebRuleHelper.GetTableFromZone(zone, new List<ContextKey>(), true).Columns.Count);
+            Assert.Empty(WebRuleHelper.GetTableFromZone(zone, new List<ContextKey>(), true).Columns);
         }
 
         [Fact]

@@ -219,7 +219,7 @@ namespace EvleRen.Tests
             Assert.True(EntityCtl.CanConntected);
             string xml = EntityCtl.DataSerializer(EntityCtl.BuildEntity("Customer", TableType.Main));
             ArrayList code = EntityCtl.GetSourceCode("Entity", xml, "Demo", "Demo.Customer");
-            Assert.Equal(1, code.Count);
+            Assert.Single(code);
             string text = (string)code[0];
             Assert.Contains("namespace Demo\n{", text);
             Assert.Contains("/// Demo.Customer\n", text);
@@ -244,7 +244,7 @@ namespace EvleRen.Tests
             // An integer key is the row id; the key goes last.
             Assert.True(id.IsIdentity);
             Assert.Same(id, fields[2]);
-            Assert.Equal(0, Data.GetDataBase().Count);
+            Assert.Empty(Data.GetDataBase());
         }
     }
 
