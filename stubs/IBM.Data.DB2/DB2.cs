@@ -20,16 +20,8 @@ namespace IBM.Data.DB2
 
     public class DB2Connection : IDisposable
     {
-        private string connectionString;
-
         public DB2Connection(string connectionString)
         {
-            this.connectionString = connectionString;
-        }
-
-        public string ConnectionString
-        {
-            get { return connectionString; }
         }
 
         public ConnectionState State
