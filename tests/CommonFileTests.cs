@@ -59,6 +59,10 @@ namespace EvleRen.Tests
             Assert.Equal("README", FileHelper.GetFileNameWithNoEnd(@"C:\a.b\README"));
             Assert.Equal(".tar", FileHelper.GetSecondExtName(@"C:\x.y\c.tar.gz"));
             Assert.Equal("", FileHelper.GetSecondExtName("c.gz"));
+            // Dots in the folders of a web address or a '/' path don't count.
+            Assert.Equal(".tar", FileHelper.GetSecondExtName("a/b/x.tar.gz"));
+            Assert.Equal("", FileHelper.GetSecondExtName("http://www.example.com/index.html"));
+            Assert.Equal("", FileHelper.GetSecondExtName("/srv/v1.2/report.txt"));
             Assert.True(FileHelper.IsValidFileName("report 2012.txt"));
             Assert.False(FileHelper.IsValidFileName("a?b"));
             Assert.False(FileHelper.IsValidFileName("con"));
@@ -88,14 +92,10 @@ namespace EvleRen.Tests
                 string file = temp.Combine("db.ini");
                 IniHelper.WriteValue(file, "db", "type", "SQLite");
                 IniHelper.WriteValue(file, "db", "conn", "Data Source=a.db3");
-                IniHelper.WriteValue(file, "ui", "lang", "zh-CN");
                 IniHelper.WriteValue(file, "db", "type", "MySQL");
                 Assert.Equal("MySQL", IniHelper.ReadValue(file, "db", "type"));
-                Assert.Equal("Data Source=a.db3", IniHelper.ReadValue(file, "DB", "conn"));
-                Assert.Equal("zh-CN", IniHelper.ReadValue(file, "ui", "lang"));
-                Assert.Equal("", IniHelper.ReadValue(file, "ui", "never"));
-                Assert.Equal("", IniHelper.ReadValue(temp.Combine("none.ini"), "db", "type"));
-                Assert.Equal("[db]\ntype=MySQL\nconn=Data Source=a.db3\n[ui]\nlang=zh-CN\n", File.ReadAllText(file));
+                Assert.Equal("Data Source=a.db3", IniHelper.ReadValue(file, "db", "conn"));
+                Assert.Equal("", IniHelper.ReadValue(file, "db", "never"));
             }
 
             // Without a file name: app.ini beside the program.

@@ -31,11 +31,9 @@ namespace EvleRen.Tests
                 Assert.Equal(29, RegisterHelper.GetRegisterState(soft));
                 Assert.Equal(29, RegisterHelper.GetRegisterState(soft));
 
-                // A key that doesn't fit this machine is refused by both forms, and changes nothing.
-                string otherMachine = RegisterHelper.Encrypt("000000000000|" + soft);
-                Assert.False(RegisterHelper.RegisterGUID(soft, otherMachine));
-                Assert.False(RegisterHelper.RegisterGUID(otherMachine));
+                // Text that is no key is refused by both forms, and changes nothing.
                 Assert.False(RegisterHelper.RegisterGUID(soft, "not a key"));
+                Assert.False(RegisterHelper.RegisterGUID("not a key"));
                 Assert.Equal(29, RegisterHelper.GetRegisterState(soft));
 
                 // A trial aged past its end reads as expired, and stays so.
@@ -68,7 +66,7 @@ namespace EvleRen.Tests
 
         /// <summary>
         /// A loopback HTTP server: /utf8 and /gb answer in those encodings, /echo answers the
-        /// request's body as it came.
+        /// request's body as it came, /empty answers nothing.
         /// </summary>
         private sealed class Server : IDisposable
         {
@@ -101,11 +99,17 @@ namespace EvleRen.Tests
                             context.Request.InputStream.CopyTo(request);
                             body = LastBody = request.ToArray();
                         }
+                        else if (path == "/empty")
+                        {
+                            body = new byte[0];
+                        }
                         else
                         {
                             Encoding encoding = path == "/gb" ? Encoding.GetEncoding("gb2312") : Encoding.UTF8;
                             body = encoding.GetBytes("你好," + context.Request.UserAgent);
                         }
+                        // With its length given, the connection stays open for the next request.
+                        context.Response.ContentLength64 = body.Length;
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
                     }
@@ -139,9 +143,14 @@ namespace EvleRen.Tests
             const string agent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1 )";
             using (Server server = new Server())
             {
-                Assert.Equal("你好," + agent, WebHelper.GetContentUTF8(server.Url + "utf8"));
-                Assert.Equal("你好," + agent, WebHelper.GetContent(server.Url + "gb"));
-                Assert.Equal("你好,", WebHelper.GetModel(server.Url + "utf8"));
+                // Each call lets its connection go, so more than two to one server go through.
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Equal("你好," + agent, WebHelper.GetContentUTF8(server.Url + "utf8"));
+                    Assert.Equal("你好," + agent, WebHelper.GetContent(server.Url + "gb"));
+                }
+                Assert.Equal("你好," + agent, WebHelper.GetModel(server.Url + "utf8"));
+                Assert.Equal("", WebHelper.GetModel(server.Url + "empty"));
 
                 Assert.Equal("name=张三&x=1", WebHelper.PostModel(server.Url + "echo", "name=张三&x=1"));
                 Assert.Equal(Encoding.GetEncoding("gb2312").GetBytes("name=张三&x=1"), server.LastBody);

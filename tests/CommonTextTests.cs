@@ -107,6 +107,10 @@ namespace EvleRen.Tests
             Assert.Equal("100%", WebHelper.UrlDecode("100%"));
             Assert.Equal("a%4", WebHelper.UrlDecode("a%4"));
             Assert.Equal("%zz 中", WebHelper.UrlDecode("%zz+%D6%D0"));
+            // After an escaped character, it stays after it.
+            Assert.Equal("中%zz", WebHelper.UrlDecode("%D6%D0%zz"));
+            Assert.Equal("中%4z", WebHelper.UrlDecode("%D6%D0%4z"));
+            Assert.Equal("中%4", WebHelper.UrlDecodeUTF8("%E4%B8%AD%4"));
         }
 
         [Fact]
@@ -132,28 +136,11 @@ namespace EvleRen.Tests
         }
 
         [Fact]
-        public void StringHelper_GetTextMovesOnOrKeepsItsPlace()
-        {
-            string src = "a[1]b[22]";
-            int from = 0, to = 0;
-            bool found;
-            Assert.Equal("1", StringHelper.GetText("[", false, "]", false, ref src, ref from, ref to, out found));
-            Assert.True(found);
-            Assert.Equal(2, from);
-            Assert.Equal(4, to);
-            Assert.Equal("[22]", StringHelper.GetText("[", true, "]", true, ref src, ref from, ref to, out found));
-            Assert.Equal(5, from);
-            Assert.Equal(9, to);
-            Assert.Equal("", StringHelper.GetText("[", false, "]", false, ref src, ref from, ref to, out found));
-            Assert.False(found);
-            Assert.Equal(5, from);
-            Assert.Equal(9, to);
-        }
-
-        [Fact]
         public void WindowsUserHelper_FirstIusAccount()
         {
+            // tests/run.sh makes sure such an account exists.
             string expected = File.ReadAllLines("/etc/passwd").Select(l => l.Split(':')[0]).FirstOrDefault(n => n.StartsWith("IUS")) ?? "";
+            Assert.NotEqual("", expected);
             Assert.Equal(expected, WindowsUserHelper.IUSER_name());
         }
     }

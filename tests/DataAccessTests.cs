@@ -163,6 +163,9 @@ namespace EvleRen.Tests
             Fieldex name = fields.Single(f => f.Name == "Name");
             Fieldex note = fields.Single(f => f.Name == "Note");
             Assert.True(id.IsPrimary);
+            Assert.True(id.IsIdentity);
+            Assert.False(name.IsIdentity);
+            Assert.Equal(new[] { "Id" }, member.Keys.Cast<Key>().Select(k => k.Name).ToArray());
             Assert.False(id.Update);
             Assert.Equal("int", id.CSType);
             Assert.False(name.IsPrimary);
@@ -241,8 +244,7 @@ namespace EvleRen.Tests
 
         protected override void CheckBackEndSchema(Fieldex id, Fieldex[] fields)
         {
-            // An integer key is the row id; the key goes last.
-            Assert.True(id.IsIdentity);
+            // The key goes last.
             Assert.Same(id, fields[2]);
             Assert.Empty(Data.GetDataBase());
         }

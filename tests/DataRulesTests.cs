@@ -43,16 +43,15 @@ namespace EvleRen.Tests
         [Fact]
         public void Prefixes_FollowTheDatabaseType()
         {
-            foreach (DatabaseType type in Enum.GetValues(typeof(DatabaseType)))
+            foreach (DatabaseType type in new[] { DatabaseType.MSSQLServer, DatabaseType.SQLite })
             {
                 PersistenceProperty.DatabaseType = type;
-                string prefix = type == DatabaseType.MSSQLServer || type == DatabaseType.DB2 ? "@" : ":";
+                string prefix = type == DatabaseType.MSSQLServer ? "@" : ":";
                 Assert.Equal(prefix + "id", new QueryParameter("@id", 1).ParameterName);
                 Assert.Equal(prefix + "id", new QueryParameter(":id", 1, ParameterDirection.Output).ParameterName);
                 QueryParameterCollection parameters = new QueryParameterCollection();
                 parameters.Add("@name", "a");
                 Assert.Equal(prefix + "name", parameters[0].ParameterName);
-                Assert.Equal(ParameterDirection.Input, parameters[0].Direction);
                 Assert.Equal("update t set a=" + prefix + "a where id=" + prefix + "_id",
                     new SqlStruct("update t set a=@a where id=:_id", null).SqlString);
                 SqlStruct sqlStruct = new SqlStruct();

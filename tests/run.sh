@@ -2,8 +2,11 @@
 # Builds the solution and runs every test. It starts what the tests need and stops it afterwards:
 # a MariaDB server of its own on loopback (data folder, user and database of its own; the tests read
 # its connection string from EVLEREN_MYSQL) and, through xvfb-run, a display for the dialogs.
+# WindowsUserHelper's test needs a local account whose name starts with "IUS": one is added (no
+# home) where there is none, which needs root.
 set -euo pipefail
 cd "$(dirname "$0")/.."
+grep -q '^IUS' /etc/passwd || useradd -M -s /usr/sbin/nologin IUSR_EVLEREN
 dotnet build EvleRen.sln
 
 work=$(mktemp -d)

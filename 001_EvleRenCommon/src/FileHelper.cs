@@ -170,6 +170,8 @@ namespace EvleRen.Common
         public static string GetSecondExtName(string strFileFullPath)
         {
             int n = strFileFullPath.LastIndexOf('\\');
+            int m = strFileFullPath.LastIndexOf('/');
+            n = n >= m ? n : m;
             if (n > -1)
             {
                 strFileFullPath = strFileFullPath.Substring(n + 1);

@@ -42,6 +42,8 @@ namespace EvleRen.Common
                 Stream stream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(stream, encoding);
                 string content = reader.ReadToEnd();
+                reader.Close();
+                response.Close();
                 return content;
             }
             catch
@@ -55,13 +57,13 @@ namespace EvleRen.Common
         /// </summary>
         public static string GetModel(string strUrl)
         {
-            // The result stays null until the first chunk arrives, so an empty body still ends up
-            // as an empty string.
-            string result = null;
+            // Each chunk is appended to an empty string, so an empty body ends up as an empty string.
+            string result = "";
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
                 request.Timeout = 2000;
+                request.UserAgent = UserAgent;
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream stream = response.GetResponseStream();
                 Encoding encoding = Encoding.GetEncoding("utf-8");
@@ -259,6 +261,14 @@ namespace EvleRen.Common
                         }
                         sb.Append(ch);
                         break;
+                    }
+                    // A '%' that doesn't start a full %XX escape is kept as literal text below, so
+                    // pending bytes are decoded first to keep the output in order.
+                    if (byteCount > 0 && !(i + 2 < url.Length && IsHexChar(url[i + 1]) && IsHexChar(url[i + 2])))
+                    {
+                        charCount = decoder.GetChars(bytes, 0, byteCount, chars, 0, true);
+                        sb.Append(new string(chars, 0, charCount));
+                        byteCount = 0;
                     }
                     if (IsHexChar(url[i + 1]))
                     {

@@ -314,18 +314,18 @@ namespace EvleRen.Data
                 {
                     fl.IsPrimary = true;
                     fl.Update = false;
+                    keyList.Add(new Key(name));
                 }
                 else
                 {
                     fl.IsPrimary = false;
                 }
-                // The result of this conversion is not assigned, so it has no effect on the field.
                 SLUtility.ConvertDataType_MySql05_DBType(fl.DataType);
+                // EXTRA holds auto_increment for an identity column.
+                fl.IsIdentity = dr["EXTRA"].ToString().ToLower().IndexOf("auto_increment") > -1;
                 fl.Parent = tableName;
                 fieldList.Add(fl);
             }
-            // keyList is never filled here; key columns are shown only through IsPrimary on each
-            // field.
             tabMember.Keys = keyList;
             tabMember.Fields = fieldList;
 

@@ -205,7 +205,8 @@ namespace EvleRen.Data
         public override int ExecuteNonQuery(SingleTransaction trans, CommandType commandType, string commandText, QueryParameterCollection commandParameters)
         {
             // This overload runs on the transaction's connection and never opens or closes it.
-            // Unlike the other methods, it does not rewrite "@" to ":" in the command text.
+            if (commandText != null)
+                commandText = commandText.Replace("@", ":");
             OracleCommand cmd = new OracleCommand();
             PrepareCommand(cmd, (OracleConnection)trans.Connection, (OracleTransaction)trans.Transaction, commandType, commandText, commandParameters);
             int val = cmd.ExecuteNonQuery();

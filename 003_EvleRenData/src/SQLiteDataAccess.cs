@@ -375,6 +375,7 @@ namespace EvleRen.Data
                     fs.IsPrimary = true;
                     // Primary key columns are marked as not updatable.
                     fs.Update = false;
+                    pk.Add(new Key(CName));
                 }
                 else
                 {
@@ -403,8 +404,6 @@ namespace EvleRen.Data
                     fa.Add(fs);
                 }
             }
-            // pk is never filled here, so Keys is always empty for SQLite; use IsPrimary on the
-            // fields instead.
             tm.Keys = pk;
             tm.Fields = fa;
             return tm;

@@ -10,14 +10,6 @@ using System.Xml;
 
 namespace IBM.Data.DB2
 {
-    public class DB2Exception : Exception
-    {
-        public DB2Exception(string message)
-            : base(message)
-        {
-        }
-    }
-
     public class DB2Connection : IDisposable
     {
         public DB2Connection(string connectionString)
@@ -31,7 +23,7 @@ namespace IBM.Data.DB2
 
         public void Open()
         {
-            throw new DB2Exception("No DB2 server is reachable: this IBM.Data.DB2 is a stand-in without a client.");
+            throw new InvalidOperationException("No DB2 server is reachable: this IBM.Data.DB2 is a stand-in without a client.");
         }
 
         public void Close()

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace EvleRen.Data.Select.Controls
 {
     /// <summary>
-    /// Settings panel for MySQL connections: server, database, user and password.
+    /// Settings panel for MySQL connections: server, port, database, user and password.
     /// </summary>
     public class UcMySql : System.Windows.Forms.UserControl, IDBSeting
     {
@@ -18,6 +18,8 @@ namespace EvleRen.Data.Select.Controls
         private System.Windows.Forms.TextBox mysqlDataBase;
         private System.Windows.Forms.Label labelControl21;
         private System.Windows.Forms.TextBox mysqlServer;
+        private System.Windows.Forms.Label labelControl18;
+        private System.Windows.Forms.TextBox mysqlPort;
         private System.ComponentModel.IContainer components = null;
 
         public UcMySql()
@@ -33,14 +35,14 @@ namespace EvleRen.Data.Select.Controls
         }
 
         /// <summary>
-        /// Example: server "s", database "d", user "u" and password "p" give
-        /// "Server=s;Database=d;User Id=u;Password=p".
+        /// Example: server "s", port "3307", database "d", user "u" and password "p" give
+        /// "Server=s;Port=3307;Database=d;User Id=u;Password=p"; an empty port is the default 3306.
         /// </summary>
         public string GetConntectString()
         {
             StringBuilder stb = new StringBuilder(100);
-            String temp4Data = "Server={0};Database={1};User Id={2};Password={3}";
-            stb.Append(String.Format(temp4Data, mysqlServer.Text, mysqlDataBase.Text, mysqlUser.Text, mysqlPwd.Text));
+            String temp4Data = "Server={0};Port={1};Database={2};User Id={3};Password={4}";
+            stb.Append(String.Format(temp4Data, mysqlServer.Text, mysqlPort.Text, mysqlDataBase.Text, mysqlUser.Text, mysqlPwd.Text));
             return stb.ToString();
         }
 
@@ -53,6 +55,10 @@ namespace EvleRen.Data.Select.Controls
                 if (ss[0].IndexOf("Server") > -1)
                 {
                     mysqlServer.Text = ss[1];
+                }
+                else if (ss[0].IndexOf("Port") > -1)
+                {
+                    mysqlPort.Text = ss[1];
                 }
                 else if (ss[0].IndexOf("Database") > -1)
                 {
@@ -91,6 +97,8 @@ namespace EvleRen.Data.Select.Controls
             this.mysqlDataBase = new System.Windows.Forms.TextBox();
             this.labelControl21 = new System.Windows.Forms.Label();
             this.mysqlServer = new System.Windows.Forms.TextBox();
+            this.labelControl18 = new System.Windows.Forms.Label();
+            this.mysqlPort = new System.Windows.Forms.TextBox();
             this.gcMysql.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -104,6 +112,8 @@ namespace EvleRen.Data.Select.Controls
             this.gcMysql.Controls.Add(this.mysqlDataBase);
             this.gcMysql.Controls.Add(this.labelControl21);
             this.gcMysql.Controls.Add(this.mysqlServer);
+            this.gcMysql.Controls.Add(this.labelControl18);
+            this.gcMysql.Controls.Add(this.mysqlPort);
             this.gcMysql.Location = new System.Drawing.Point(3, 3);
             this.gcMysql.Name = "gcMysql";
             this.gcMysql.Size = new System.Drawing.Size(328, 162);
@@ -113,7 +123,7 @@ namespace EvleRen.Data.Select.Controls
             // 
             // labelControl17
             // 
-            this.labelControl17.Location = new System.Drawing.Point(27, 110);
+            this.labelControl17.Location = new System.Drawing.Point(27, 96);
             this.labelControl17.Name = "labelControl17";
             this.labelControl17.Size = new System.Drawing.Size(45, 14);
             this.labelControl17.TabIndex = 20;
@@ -121,7 +131,7 @@ namespace EvleRen.Data.Select.Controls
             // 
             // mysqlPwd
             // 
-            this.mysqlPwd.Location = new System.Drawing.Point(102, 106);
+            this.mysqlPwd.Location = new System.Drawing.Point(102, 92);
             this.mysqlPwd.Name = "mysqlPwd";
             this.mysqlPwd.PasswordChar = '*';
             this.mysqlPwd.Size = new System.Drawing.Size(150, 21);
@@ -129,7 +139,7 @@ namespace EvleRen.Data.Select.Controls
             // 
             // labelControl19
             // 
-            this.labelControl19.Location = new System.Drawing.Point(27, 83);
+            this.labelControl19.Location = new System.Drawing.Point(27, 72);
             this.labelControl19.Name = "labelControl19";
             this.labelControl19.Size = new System.Drawing.Size(58, 14);
             this.labelControl19.TabIndex = 11;
@@ -137,14 +147,14 @@ namespace EvleRen.Data.Select.Controls
             // 
             // mysqlUser
             // 
-            this.mysqlUser.Location = new System.Drawing.Point(102, 79);
+            this.mysqlUser.Location = new System.Drawing.Point(102, 68);
             this.mysqlUser.Name = "mysqlUser";
             this.mysqlUser.Size = new System.Drawing.Size(150, 21);
             this.mysqlUser.TabIndex = 2;
             // 
             // labelControl20
             // 
-            this.labelControl20.Location = new System.Drawing.Point(27, 56);
+            this.labelControl20.Location = new System.Drawing.Point(27, 48);
             this.labelControl20.Name = "labelControl20";
             this.labelControl20.Size = new System.Drawing.Size(52, 14);
             this.labelControl20.TabIndex = 9;
@@ -152,14 +162,14 @@ namespace EvleRen.Data.Select.Controls
             // 
             // mysqlDataBase
             // 
-            this.mysqlDataBase.Location = new System.Drawing.Point(102, 52);
+            this.mysqlDataBase.Location = new System.Drawing.Point(102, 44);
             this.mysqlDataBase.Name = "mysqlDataBase";
             this.mysqlDataBase.Size = new System.Drawing.Size(150, 21);
             this.mysqlDataBase.TabIndex = 1;
             // 
             // labelControl21
             // 
-            this.labelControl21.Location = new System.Drawing.Point(27, 29);
+            this.labelControl21.Location = new System.Drawing.Point(27, 24);
             this.labelControl21.Name = "labelControl21";
             this.labelControl21.Size = new System.Drawing.Size(69, 14);
             this.labelControl21.TabIndex = 7;
@@ -167,10 +177,25 @@ namespace EvleRen.Data.Select.Controls
             // 
             // mysqlServer
             // 
-            this.mysqlServer.Location = new System.Drawing.Point(102, 25);
+            this.mysqlServer.Location = new System.Drawing.Point(102, 20);
             this.mysqlServer.Name = "mysqlServer";
             this.mysqlServer.Size = new System.Drawing.Size(150, 21);
             this.mysqlServer.TabIndex = 0;
+            // 
+            // labelControl18
+            // 
+            this.labelControl18.Location = new System.Drawing.Point(27, 120);
+            this.labelControl18.Name = "labelControl18";
+            this.labelControl18.Size = new System.Drawing.Size(45, 14);
+            this.labelControl18.TabIndex = 21;
+            this.labelControl18.Text = "端口:";
+            // 
+            // mysqlPort
+            // 
+            this.mysqlPort.Location = new System.Drawing.Point(102, 116);
+            this.mysqlPort.Name = "mysqlPort";
+            this.mysqlPort.Size = new System.Drawing.Size(150, 21);
+            this.mysqlPort.TabIndex = 4;
             // 
             // UcMySql
             // 
