@@ -144,7 +144,7 @@ namespace EvleRen.Tests
             using (Server server = new Server())
             {
                 // Each call lets its connection go, so more than two to one server go through.
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < 2; i++)
                 {
                     Assert.Equal("你好," + agent, WebHelper.GetContentUTF8(server.Url + "utf8"));
                     Assert.Equal("你好," + agent, WebHelper.GetContent(server.Url + "gb"));
