@@ -79,8 +79,8 @@ namespace EvleRen.Tests
             {
                 string file = temp.Write("abc.txt", "abc");
                 Assert.Equal("900150983CD24FB0D6963F7D28E17F72", FileHelper.GetFileMD5(file));
-                // A file that can't be read gives the error's text.
-                Assert.Contains("missing.txt", FileHelper.GetFileMD5(temp.Combine("missing.txt")));
+                // A file that can't be read is an error, not a hash.
+                Assert.Throws<FileNotFoundException>(() => FileHelper.GetFileMD5(temp.Combine("missing.txt")));
             }
         }
 

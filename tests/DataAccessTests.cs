@@ -24,6 +24,10 @@ namespace EvleRen.Tests
         protected abstract string ConnectionString { get; }
         protected abstract string BadConnectionString { get; }
         protected abstract string CreateCustomer { get; }
+        /// <summary>
+        /// The C# type of an "integer" key column.
+        /// </summary>
+        protected abstract string IdType { get; }
 
         protected DataAccessTests()
         {
@@ -64,12 +68,16 @@ namespace EvleRen.Tests
             Assert.Contains("不支持", Assert.Throws<Exception>(() => Data.ExecuteXmlReader("select 1")).Message);
             PersistenceProperty.ConnectionString = BadConnectionString;
             Assert.False(DataAccessFactory.CreateDataAccess().IsUseful());
+            // A back end made with a connection string of its own uses that string.
+            Assert.True(((IDataAccess)Activator.CreateInstance(Data.GetType(), ConnectionString)).IsUseful());
         }
 
         [Fact]
         public void ExecuteNonQuery_TextParametersAndRows()
         {
-            Assert.Equal(1, Data.ExecuteNonQuery("insert into Customer (Name, Note) values ('a', 'x')"));
+            // A ':' or '@' inside a literal is kept.
+            Assert.Equal(1, Data.ExecuteNonQuery("insert into Customer (Name, Note) values ('a', '10:30 a@b')"));
+            Assert.Equal("10:30 a@b", Data.ExecuteScalar("select Note from Customer where Name = 'a'"));
             QueryParameterCollection parameters = new QueryParameterCollection(2);
             parameters.Add("@name", "b");
             parameters.Add(new QueryParameter(":note", "中文"));
@@ -167,7 +175,7 @@ namespace EvleRen.Tests
             Assert.False(name.IsIdentity);
             Assert.Equal(new[] { "Id" }, member.Keys.Cast<Key>().Select(k => k.Name).ToArray());
             Assert.False(id.Update);
-            Assert.Equal("int", id.CSType);
+            Assert.Equal(IdType, id.CSType);
             Assert.False(name.IsPrimary);
             Assert.False(name.IsNull);
             Assert.True(note.IsNull);
@@ -227,7 +235,7 @@ namespace EvleRen.Tests
             Assert.Contains("namespace Demo\n{", text);
             Assert.Contains("/// Demo.Customer\n", text);
             Assert.Contains("public class Customer\n", text);
-            Assert.Contains("public int Id { get; set; }", text);
+            Assert.Contains("public " + IdType + " Id { get; set; }", text);
             Assert.Contains("public string Name { get; set; }", text);
         }
     }
@@ -241,6 +249,8 @@ namespace EvleRen.Tests
         {
             get { return "create table Customer (Id integer primary key autoincrement, Name varchar(50) not null, Note text)"; }
         }
+        // SQLite's INTEGER is 64-bit.
+        protected override string IdType { get { return "long"; } }
 
         protected override void CheckBackEndSchema(Fieldex id, Fieldex[] fields)
         {
@@ -270,11 +280,31 @@ namespace EvleRen.Tests
         {
             get { return "create table Customer (Id int primary key auto_increment, Name varchar(50) not null, Note text)"; }
         }
+        protected override string IdType { get { return "int"; } }
 
         protected override void CheckBackEndSchema(Fieldex id, Fieldex[] fields)
         {
             Assert.Same(id, fields[0]);
             Assert.Contains("evleren", Data.GetDataBase().Cast<string>());
+
+            // With the database named by DatabaseName, as GetTables lists it, only its table of
+            // that name, here one that information_schema has too; a LONGTEXT's length goes past
+            // Int32.
+            Data.ExecuteNonQuery("drop table if exists Events");
+            Data.ExecuteNonQuery("create table Events (Id int primary key, Body longtext)");
+            PersistenceProperty.ConnectionString = ConnectionString.Replace("Database=evleren;", "");
+            PersistenceProperty.DatabaseName = "evleren";
+            try
+            {
+                Assert.Contains("Events", Data.GetTables().Cast<string>());
+                Fieldex[] events = Data.GetColumns("Events").Fields.Cast<Fieldex>().ToArray();
+                Assert.Equal(new[] { "Id", "Body" }, events.Select(f => f.Name).ToArray());
+                Assert.Equal(int.MaxValue, events[1].Length);
+            }
+            finally
+            {
+                PersistenceProperty.DatabaseName = null;
+            }
         }
     }
 }

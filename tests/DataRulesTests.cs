@@ -52,8 +52,8 @@ namespace EvleRen.Tests
                 QueryParameterCollection parameters = new QueryParameterCollection();
                 parameters.Add("@name", "a");
                 Assert.Equal(prefix + "name", parameters[0].ParameterName);
-                Assert.Equal("update t set a=" + prefix + "a where id=" + prefix + "_id",
-                    new SqlStruct("update t set a=@a where id=:_id", null).SqlString);
+                Assert.Equal("update t set a=" + prefix + "a, b='a@b 10:30' where id=" + prefix + "_id",
+                    new SqlStruct("update t set a=@a, b='a@b 10:30' where id=:_id", null).SqlString);
                 SqlStruct sqlStruct = new SqlStruct();
                 sqlStruct.SqlString = "select * from t where id=:id";
                 Assert.Equal("select * from t where id=" + prefix + "id", sqlStruct.SqlString);
@@ -79,14 +79,22 @@ namespace EvleRen.Tests
             Assert.Equal(DbType.AnsiString, SLUtility.ConvertDataType_MSSQL_DBType("varchar(max)"));
             Assert.Equal(DbType.Xml, SLUtility.ConvertDataType_MSSQL_DBType("xml"));
             Assert.Equal(DbType.Object, SLUtility.ConvertDataType_MSSQL_DBType("sql_variant"));
+            Assert.Equal(DbType.Double, SLUtility.ConvertDataType_MSSQL_DBType("float"));
+            Assert.Equal(DbType.Single, SLUtility.ConvertDataType_MSSQL_DBType("real"));
+            Assert.Equal(DbType.DateTime, SLUtility.ConvertDataType_MSSQL_DBType("smalldatetime"));
+            Assert.Equal(DbType.Currency, SLUtility.ConvertDataType_MSSQL_DBType("smallmoney"));
             Assert.Equal(DbType.Int32, SLUtility.ConvertDataType_MySql05_DBType("int"));
             Assert.Equal(DbType.UInt16, SLUtility.ConvertDataType_MySql05_DBType("enum"));
             Assert.Equal(DbType.Object, SLUtility.ConvertDataType_MySql05_DBType("INT UNSIGNED"));
+            Assert.Equal(DbType.Int32, SLUtility.ConvertDataType_MySql05_DBType("mediumint"));
+            Assert.Equal(DbType.DateTime, SLUtility.ConvertDataType_MySql05_DBType("timestamp"));
+            Assert.Equal(DbType.Binary, SLUtility.ConvertDataType_MySql05_DBType("blob"));
             Assert.Equal("long?", SLUtility.ConvertDataType_SQLite3_CSharp("autoinc", true));
             Assert.Equal("byte[]", SLUtility.ConvertDataType_SQLite3_CSharp("BLOB", true));
             Assert.Equal("decimal", SLUtility.ConvertDataType_SQLite3_CSharp("double precision", false));
             Assert.Equal(DbType.Int64, SLUtility.ConvertDataType_SQLite3_DBType("integer"));
-            Assert.Equal(DbType.Time, SLUtility.ConvertDataType_SQLite3_DBType("datetime"));
+            Assert.Equal(DbType.DateTime, SLUtility.ConvertDataType_SQLite3_DBType("datetime"));
+            Assert.Equal(DbType.Time, SLUtility.ConvertDataType_SQLite3_DBType("time"));
             Assert.Equal(DbType.Object, SLUtility.ConvertDataType_SQLite3_DBType("VARCHAR(20)"));
         }
     }

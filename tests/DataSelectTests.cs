@@ -15,8 +15,8 @@ namespace EvleRen.Tests
     public class DataSelectTests
     {
         /// <summary>
-        /// Shows the form modally and runs shown once it is up; the form is closed after ten
-        /// seconds should the test leave it open.
+        /// Shows the form modally and runs shown once it is up; the form is closed after thirty
+        /// seconds should the test leave it open (a failed SQL Server test connection takes 15).
         /// </summary>
         private static DialogResult ShowDialog(Form form, Action shown)
         {
@@ -26,7 +26,7 @@ namespace EvleRen.Tests
             {
                 start.Stop();
                 Timer fallback = new Timer();
-                fallback.Interval = 10000;
+                fallback.Interval = 30000;
                 fallback.Tick += delegate { fallback.Stop(); form.Close(); };
                 fallback.Start();
                 shown();
@@ -36,7 +36,8 @@ namespace EvleRen.Tests
         }
 
         /// <summary>
-        /// Closes every other form that opens over owner (the message boxes), keeping their captions.
+        /// Closes every other form that opens over owner but FrmChangeDB (the message boxes), keeping
+        /// their captions.
         /// </summary>
         private static List<string> CloseOthers(Form owner)
         {
@@ -52,7 +53,7 @@ namespace EvleRen.Tests
                 }
                 foreach (Form open in new List<Form>(FormsOpen()))
                 {
-                    if (open != owner)
+                    if (open != owner && !(open is FrmChangeDB))
                     {
                         captions.Add(open.Text);
                         open.Close();
@@ -74,6 +75,29 @@ namespace EvleRen.Tests
         private static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Picks the type at index in the FrmChangeDB that opens next, and presses its OK.
+        /// </summary>
+        private static void ChooseType(int index)
+        {
+            Timer choose = new Timer();
+            choose.Interval = 100;
+            choose.Tick += delegate
+            {
+                foreach (Form open in FormsOpen())
+                {
+                    if (open is FrmChangeDB)
+                    {
+                        choose.Stop();
+                        Find<ListBox>(open, "listDB").SelectedIndex = index;
+                        Find<Button>(open, "btnOK").PerformClick();
+                        return;
+                    }
+                }
+            };
+            choose.Start();
         }
 
         [Fact]
@@ -139,22 +163,7 @@ namespace EvleRen.Tests
             string type = null, conn = null;
             ShowDialog(frm, delegate
             {
-                Timer choose = new Timer();
-                choose.Interval = 100;
-                choose.Tick += delegate
-                {
-                    foreach (Form open in FormsOpen())
-                    {
-                        if (open is FrmChangeDB)
-                        {
-                            choose.Stop();
-                            Find<ListBox>(open, "listDB").SelectedIndex = 5;
-                            Find<Button>(open, "btnOK").PerformClick();
-                            return;
-                        }
-                    }
-                };
-                choose.Start();
+                ChooseType(5);
                 Find<Button>(frm, "btnDBtypes").PerformClick();
                 mysqlShown = Find<UcMySql>(frm, "gcMysql").Visible;
                 sqliteShown = Find<UcSqlite>(frm, "gcSQLite").Visible;
@@ -167,6 +176,34 @@ namespace EvleRen.Tests
             Assert.Equal("MySQL 数据库", type);
             Assert.Equal("", conn);
             Assert.Equal(DatabaseType.MySQL, PersistenceProperty.DatabaseType);
+        }
+
+        [Fact]
+        public void FrmDBSet_WithoutDBInfo_StartsOnSQLServerAndConnects()
+        {
+            using (TempFolder temp = new TempFolder())
+            {
+                PersistenceProperty.DatabaseType = DatabaseType.MySQL;
+                FrmDBSet frm = new FrmDBSet();
+                frm.DefaultDBInfo = null;
+                DatabaseType tested = DatabaseType.MySQL;
+                List<string> captions = CloseOthers(frm);
+                DialogResult result = ShowDialog(frm, delegate
+                {
+                    Find<TextBox>(frm, "txtIP").Text = "127.0.0.1,1";
+                    Find<Button>(frm, "btnConntest").PerformClick();
+                    tested = PersistenceProperty.DatabaseType;
+                    ChooseType(4);
+                    Find<Button>(frm, "btnDBtypes").PerformClick();
+                    Find<TextBox>(frm, "txtSQLiteDB").Text = temp.Combine("demo.db3");
+                    Find<Button>(frm, "btnOK").PerformClick();
+                });
+                Assert.Equal(DatabaseType.MSSQLServer, tested);
+                Assert.Equal(new[] { "系统提示" }, captions.ToArray());
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal("SQLite 数据库", frm.DefaultDBInfo.DbType);
+                Assert.Equal("Data Source=" + temp.Combine("demo.db3"), frm.DefaultDBInfo.Dbconn);
+            }
         }
 
         [Fact]

@@ -157,6 +157,9 @@ namespace EvleRen.Common
                 case "PRN":
                 case "COM1":
                 case "LPT2":
+                case "NUL":
+                case "COM2": case "COM3": case "COM4": case "COM5": case "COM6": case "COM7": case "COM8": case "COM9":
+                case "LPT1": case "LPT3": case "LPT4": case "LPT5": case "LPT6": case "LPT7": case "LPT8": case "LPT9":
                     return false;
             }
             return true;
@@ -225,9 +228,9 @@ namespace EvleRen.Common
                 hashStr = hashStr.Replace("-", "");
                 return hashStr;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                return ex.Message;
+                throw;
             }
         }
     }

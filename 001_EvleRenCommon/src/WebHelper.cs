@@ -59,12 +59,13 @@ namespace EvleRen.Common
         {
             // Each chunk is appended to an empty string, so an empty body ends up as an empty string.
             string result = "";
+            HttpWebResponse response = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
                 request.Timeout = 2000;
                 request.UserAgent = UserAgent;
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
                 Stream stream = response.GetResponseStream();
                 Encoding encoding = Encoding.GetEncoding("utf-8");
                 StreamReader reader = new StreamReader(stream, encoding);
@@ -80,6 +81,8 @@ namespace EvleRen.Common
             }
             catch (Exception)
             {
+                if (response != null)
+                    response.Close();
                 result = "";
             }
             return result;
@@ -152,8 +155,8 @@ namespace EvleRen.Common
         }
 
         /// <summary>
-        /// Encodes one character at a time, so multi-byte characters turn into one %XX per byte.
-        /// For example, a two-byte GB2312 character becomes something like %D6%D0.
+        /// Encodes one character (or surrogate pair) at a time, so multi-byte characters turn into one
+        /// %XX per byte. For example, a two-byte GB2312 character becomes something like %D6%D0.
         /// </summary>
         private static string UrlEncode(string url, Encoding encoding)
         {
@@ -164,7 +167,8 @@ namespace EvleRen.Common
             {
                 // The bytes land at offset, so each character's bytes stay together in the scratch
                 // buffer.
-                int byteCount = encoding.GetBytes(url, i, 1, buffer, offset);
+                int charCount = char.IsSurrogatePair(url, i) ? 2 : 1;
+                int byteCount = encoding.GetBytes(url, i, charCount, buffer, offset);
                 // Only single-byte characters go through the safe-character rules. Multi-byte ones
                 // are always escaped.
                 if (byteCount == 1)
@@ -207,6 +211,7 @@ namespace EvleRen.Common
                     }
                 }
                 offset += byteCount;
+                i += charCount - 1;
                 // Resetting at 248 keeps at least 8 free bytes for the next character, more than
                 // any single character needs.
                 if (offset >= 248)

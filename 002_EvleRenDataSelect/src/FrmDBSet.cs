@@ -14,8 +14,8 @@ namespace EvleRen.Data.Select
         private DatabaseType currentdatabasetype = DatabaseType.MSSQLServer;
 
         /// <summary>
-        /// Only ShowPanel assigns this. It is the panel whose connection string is read and
-        /// written.
+        /// Init starts it on the SQL Server panel and ShowPanel changes it. It is the panel whose
+        /// connection string is read and written.
         /// </summary>
         private IDBSeting CurrDbseting;
 
@@ -53,20 +53,22 @@ namespace EvleRen.Data.Select
             AllPance_Location();
             AllPance_Visible_False();
             gcMSSqlServer.Visible = true;
+            CurrDbseting = gcMSSqlServer;
 
             ClientSize = new System.Drawing.Size(350, 333);
             this.ClientSize = new System.Drawing.Size(350, 399);
         }
 
         /// <summary>
-        /// With null, only the type text is set, and the SQL Server panel shown by Init stays
-        /// visible.
+        /// With null, the type text is set, and the SQL Server panel shown by Init stays visible
+        /// with its database type.
         /// </summary>
         private void Show(DBInfo dbinfo)
         {
             if (dbinfo == null)
             {
                 txtDBtype.Text = defaultDataType;
+                PersistenceProperty.DatabaseType = currentdatabasetype;
             }
             else
             {
@@ -119,6 +121,7 @@ namespace EvleRen.Data.Select
                 txtConnect.Text = string.Empty;
                 ShowPanel(currentdatabasetype);
             }
+            fcdb.Dispose();
         } 
 
         /// <summary>
@@ -198,8 +201,10 @@ namespace EvleRen.Data.Select
             }
             else
             {
-                 // DefaultDBInfo changes only after a successful connection. Setting DialogResult
-                 // then closes the modal dialog.
+                 // DefaultDBInfo changes, or is made when the caller gave none, only after a
+                 // successful connection. Setting DialogResult then closes the modal dialog.
+                if (_DBinfo == null)
+                    _DBinfo = new DBInfo(txtDBtype.Text, txtConnect.Text);
                  _DBinfo.Dbconn = txtConnect.Text;
                 _DBinfo.DbType = txtDBtype.Text;
                 DialogResult = DialogResult.OK;

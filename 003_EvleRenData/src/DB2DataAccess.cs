@@ -6,6 +6,7 @@ using IBM.Data.DB2;
 using EvleRen.Data.Schema;
 using System.Collections.Generic;
 using System.Xml;
+using System.Xml.XPath;
 
 namespace EvleRen.Data
 {
@@ -21,11 +22,12 @@ namespace EvleRen.Data
         }
 
         /// <summary>
-        /// The passed connection string is ignored; PersistenceProperty.ConnectionString is used
-        /// instead.
+        /// The passed connection string becomes PersistenceProperty.ConnectionString, which every
+        /// call uses.
         /// </summary>
         public DB2DataAccess(string conString)
         {
+            PersistenceProperty.ConnectionString = conString;
         }
 
         #endregion
@@ -235,8 +237,8 @@ namespace EvleRen.Data
         #region Execute XmlReader
 
         /// <summary>
-        /// The returned XmlReader is not tied to the connection, so the caller must arrange for the
-        /// connection to be closed.
+        /// The result is read into memory and the connection closed; the returned XmlReader reads
+        /// that copy.
         /// </summary>
         public override XmlReader ExecuteXmlReader(CommandType commandType, string commandText, QueryParameterCollection commandParameters)
         {
@@ -247,8 +249,10 @@ namespace EvleRen.Data
                 PrepareCommand(cmd, connection, null, commandType, commandText, commandParameters);
                 XmlReader rdr = cmd.ExecuteXmlReader();
                 cmd.Parameters.Clear();
-
-                return rdr;
+                XPathDocument doc = new XPathDocument(rdr);
+                rdr.Close();
+                connection.Close();
+                return doc.CreateNavigator().ReadSubtree();
             }
             catch
             {
@@ -268,8 +272,8 @@ namespace EvleRen.Data
             {
                 conn.Open();
             }
-            // Every ':' in the text is turned into '@', including any inside literals.
-            commandText = commandText.Replace(":", "@");
+            // Every ':' outside string literals is turned into '@'.
+            commandText = SLUtility.ReplacePrefix(commandText, ':', '@');
             cmd.CommandType = commandType;
             cmd.CommandText = commandText;
             cmd.Connection = conn;
@@ -347,19 +351,19 @@ namespace EvleRen.Data
             string quotedName = tablename == null ? null : tablename.Replace("'", "''");
             //获取主键
 
-            string sql = "SELECT * FROM SYSCAT.KEYCOLUSE WHERE TABNAME='" + quotedName + "'";
+            // Only the primary key's columns: KEYCOLUSE also lists unique and foreign key columns.
+            string sql = "SELECT * FROM SYSCAT.KEYCOLUSE WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName +
+                "' AND CONSTNAME IN (SELECT CONSTNAME FROM SYSCAT.TABCONST WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName + "' AND TYPE='P')";
             Dictionary<string, string> tableAttributes = new Dictionary<string, string>();
             foreach (DataRow keyRow in this.ExecuteDataset(sql).Tables[0].Rows)
             {
                 Key key = new Key();
                 key.Name = keyRow["COLNAME"].ToString();
                 pks.Add(key.Name);
-                // Dictionary.Add throws if KEYCOLUSE returns the same column twice, for example
-                // when it belongs to more than one key.
                 tableAttributes.Add(key.Name, "");
                 pk.Add(key);
             }
-            sql = "SELECT * FROM SYSCAT.COLUMNS WHERE TABNAME='" + quotedName + "' ORDER BY COLNO";
+            sql = "SELECT * FROM SYSCAT.COLUMNS WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName + "' ORDER BY COLNO";
             DataRowCollection TablesAttributes = this.ExecuteDataset(sql).Tables[0].Rows;
             DataSet dataSetForCheck = new DataSet();
             // Double quotes are doubled inside a delimited identifier, so the name is matched

@@ -100,11 +100,10 @@ namespace EvleRen.Data
 				string entityFile = writer.ToString();
 				writer.Close();
 
-				// A StringWriter is UTF-16, so the XML declaration says utf-16. The text is
-				// relabelled so a file saved as UTF-8 declares its real encoding. Any such text
-				// inside the data is replaced as well.
-				entityFile = entityFile.Replace("utf-16", "utf-8");
-				entityFile = entityFile.Replace("UTF-16", "UTF-8");
+				// A StringWriter is UTF-16, so the XML declaration says utf-16. The declaration is
+				// relabelled so a file saved as UTF-8 declares its real encoding; the data is kept.
+				entityFile = entityFile.Replace("encoding=\"utf-16\"?>", "encoding=\"utf-8\"?>");
+				entityFile = entityFile.Replace("encoding=\"UTF-16\"?>", "encoding=\"UTF-8\"?>");
 				return entityFile;
 			}
 			catch (Exception ex)
@@ -122,10 +121,11 @@ namespace EvleRen.Data
 		/// <returns></returns>
 		public static void TransferToXml(string sourceFileName, string xsltFileName, string destFileName)
 		{
+			XmlTextWriter resultTarget = null;
 			try
 			{
 				// The output file is written as UTF-8 with four-space indentation.
-				XmlTextWriter resultTarget = new XmlTextWriter(destFileName, System.Text.Encoding.GetEncoding("UTF-8"));
+				resultTarget = new XmlTextWriter(destFileName, System.Text.Encoding.GetEncoding("UTF-8"));
 				resultTarget.Formatting = Formatting.Indented;
 				resultTarget.Indentation = 4;
 
@@ -140,6 +140,11 @@ namespace EvleRen.Data
 			catch (Exception ex)
 			{
 				throw ex;
+			}
+			finally
+			{
+				if (resultTarget != null)
+					resultTarget.Close();
 			}
 
 		}
@@ -162,8 +167,8 @@ namespace EvleRen.Data
 				string retVal = sw.ToString();
 				sw.Close();
 			
-				retVal = retVal.Replace("utf-16", "utf-8");
-				retVal = retVal.Replace("UTF-16", "UTF-8");
+				retVal = retVal.Replace("encoding=\"utf-16\"?>", "encoding=\"utf-8\"?>");
+				retVal = retVal.Replace("encoding=\"UTF-16\"?>", "encoding=\"UTF-8\"?>");
 				return retVal;
 			}
 			catch (Exception ex)

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Collections;
 using EvleRen.Data.Schema;
 using System.Xml;
+using System.Xml.XPath;
 
 namespace EvleRen.Data
 {
@@ -35,6 +36,7 @@ namespace EvleRen.Data
         /// <param name="connectionString">数据库连接</param>
         public MSSqlDataAccess(string connectionString)
         {
+            PersistenceProperty.ConnectionString = connectionString;
         }
         #endregion
 
@@ -257,12 +259,14 @@ namespace EvleRen.Data
             try
             {
                 PrepareCommand(cmd, conn, null, commandType, commandText, commandParameters);
-                // The XmlReader keeps this connection open and nothing here closes it after a
-                // successful call; the caller is responsible for the connection's lifetime through
-                // the reader.
+                // The result is read into memory so that the connection can be closed here; the
+                // caller gets a reader over that copy.
                 XmlReader rdr = cmd.ExecuteXmlReader();
                 cmd.Parameters.Clear();
-                return rdr;
+                XPathDocument doc = new XPathDocument(rdr);
+                rdr.Close();
+                conn.Close();
+                return doc.CreateNavigator().ReadSubtree();
             }
             catch
             {
@@ -284,10 +288,9 @@ namespace EvleRen.Data
         {
             if (conn.State != ConnectionState.Open)
                 conn.Open();
-            // Every colon in the text becomes "@", so ":name" placeholders work as SQL Server
-            // parameters. This also rewrites colons inside string literals or time values in the
-            // SQL.
-            commandText = commandText.Replace(":", "@");
+            // Every colon outside string literals becomes "@", so ":name" placeholders work as SQL
+            // Server parameters.
+            commandText = SLUtility.ReplacePrefix(commandText, ':', '@');
             cmd.CommandType = commandType;
             cmd.CommandText = commandText;
             cmd.Connection = conn;

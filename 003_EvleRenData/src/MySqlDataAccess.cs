@@ -19,6 +19,7 @@ namespace EvleRen.Data
 
         public MySqlDataAccess(string conn)
         {
+            PersistenceProperty.ConnectionString = conn;
         }
         #endregion
 
@@ -283,6 +284,7 @@ namespace EvleRen.Data
             KeyArrayList keyList = new KeyArrayList();
             FieldArrayList fieldList = new FieldArrayList();
             DataTable table;
+            string database;
 
             using (MySqlConnection conn = new MySqlConnection(PersistenceProperty.ConnectionString))
             {
@@ -290,11 +292,13 @@ namespace EvleRen.Data
                 // Loads the COLUMNS schema for everything visible to the connection, then filters
                 // it in memory.
                 table = conn.GetSchema("COLUMNS");
+                // The database that GetTables lists.
+                database = string.IsNullOrEmpty(PersistenceProperty.DatabaseName) ? conn.Database : PersistenceProperty.DatabaseName;
             }
-            // The table name is placed into a DataTable filter expression unescaped, so a name
-            // containing a single quote breaks the filter. Tables with the same name in other
-            // databases would also match.
-            string filter = string.Format("TABLE_NAME = '{0}'", tableName);
+            // Single quotes are doubled so each name stays one literal inside the DataTable filter
+            // expression.
+            string filter = string.Format("TABLE_SCHEMA = '{0}' AND TABLE_NAME = '{1}'", database.Replace("'", "''"),
+                tableName == null ? null : tableName.Replace("'", "''"));
             foreach (DataRow dr in table.Select(filter))
             {
                 Fieldex fl = new Fieldex();
@@ -309,7 +313,8 @@ namespace EvleRen.Data
                 fl.DefaultValue = dr["COLUMN_DEFAULT"].ToString();
                 fl.Desc = name;
                 // Non-character columns have a NULL maximum length and are stored as 0.
-                fl.Length = Convert.ToInt32(dr["CHARACTER_MAXIMUM_LENGTH"] == DBNull.Value ? 0 : dr["CHARACTER_MAXIMUM_LENGTH"]);
+                // A length beyond Int32, such as LONGTEXT's, is kept as Int32.MaxValue.
+                fl.Length = (int)Math.Min(Convert.ToInt64(dr["CHARACTER_MAXIMUM_LENGTH"] == DBNull.Value ? 0 : dr["CHARACTER_MAXIMUM_LENGTH"]), int.MaxValue);
                 if (dr["COLUMN_KEY"].ToString() == "PRI")
                 {
                     fl.IsPrimary = true;
@@ -347,9 +352,9 @@ namespace EvleRen.Data
         {
             if (conn.State != ConnectionState.Open)
                 conn.Open();
-            // Colons are rewritten to "@", the MySQL connector's parameter prefix, including any
-            // colons inside literals; parameter names get the same prefix below.
-            commandText = commandText.Replace(":", "@");
+            // Colons outside string literals are rewritten to "@", the MySQL connector's parameter
+            // prefix; parameter names get the same prefix below.
+            commandText = SLUtility.ReplacePrefix(commandText, ':', '@');
             cmd.CommandType = commandType;
             cmd.CommandText = commandText;
             cmd.Connection = conn;

@@ -39,7 +39,7 @@ namespace EvleRen.Data
         /// <param name="connectionString"></param>
         public OLEDBDataAccess(string connectionString)
         {
-
+            PersistenceProperty.ConnectionString = connectionString;
         }
 
         #endregion
@@ -332,9 +332,8 @@ namespace EvleRen.Data
                 conn.Open();
             }
 
-            // Every ':' in the text becomes '@', so ":id" placeholders run as "@id". Colons inside
-            // literals are rewritten too.
-            commandText = commandText.Replace(":", "@");
+            // Every ':' outside string literals becomes '@', so ":id" placeholders run as "@id".
+            commandText = SLUtility.ReplacePrefix(commandText, ':', '@');
 
             // Every caller passes a new command, so its parameter collection starts empty.
             cmd.CommandType = commandType;

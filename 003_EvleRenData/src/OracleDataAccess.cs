@@ -40,6 +40,7 @@ namespace EvleRen.Data
         public OracleDataAccess(string ConnectionString)
             : base()
         {
+            PersistenceProperty.ConnectionString = ConnectionString;
         }
         #endregion
 
@@ -99,10 +100,10 @@ namespace EvleRen.Data
             // method. CommandBehavior.CloseConnection closes the connection when the caller closes
             // the reader.
             OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString);
-            // "@name" markers are rewritten to the Oracle bind form ":name". Every "@" in the text
-            // is replaced, not only parameter markers.
+            // "@name" markers are rewritten to the Oracle bind form ":name". Every "@" outside
+            // string literals is replaced, not only parameter markers.
             if (commandText != null)
-                commandText = commandText.Replace("@", ":");
+                commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
             OracleCommand cmd = new OracleCommand();
             try
             {
@@ -136,7 +137,7 @@ namespace EvleRen.Data
             using (OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString))
             {
                 if (commandText != null)
-                    commandText = commandText.Replace("@", ":");
+                    commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
 
                 OracleCommand cmd = new OracleCommand();
                 PrepareCommand(cmd, conn, null, commandType, commandText, commandParameters);
@@ -155,7 +156,7 @@ namespace EvleRen.Data
             using (OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString))
             {
                 if (commandText != null)
-                    commandText = commandText.Replace("@", ":");
+                    commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
                 OracleCommand cmd = new OracleCommand();
                 PrepareCommand(cmd, conn, null, commandType, commandText, commandParameters);
                 OracleDataAdapter da = new OracleDataAdapter(cmd);
@@ -182,7 +183,7 @@ namespace EvleRen.Data
             using (OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString))
             {
                 if (commandText != null)
-                    commandText = commandText.Replace("@", ":");
+                    commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
                 OracleCommand cmd = new OracleCommand();
                 PrepareCommand(cmd, conn, null, CommandType.Text, commandText, commandParameters);
                 OracleDataAdapter da = new OracleDataAdapter(cmd);
@@ -206,7 +207,7 @@ namespace EvleRen.Data
         {
             // This overload runs on the transaction's connection and never opens or closes it.
             if (commandText != null)
-                commandText = commandText.Replace("@", ":");
+                commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
             OracleCommand cmd = new OracleCommand();
             PrepareCommand(cmd, (OracleConnection)trans.Connection, (OracleTransaction)trans.Transaction, commandType, commandText, commandParameters);
             int val = cmd.ExecuteNonQuery();
@@ -228,7 +229,7 @@ namespace EvleRen.Data
             using (OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString))
             {
                 if (commandText != null)
-                    commandText = commandText.Replace("@", ":");
+                    commandText = SLUtility.ReplacePrefix(commandText, '@', ':');
 
                 OracleCommand cmd = new OracleCommand();
                 // Without sqlStruct, commandText runs as given. With sqlStruct,
@@ -385,12 +386,14 @@ namespace EvleRen.Data
             try
             {
                 string connstr = PersistenceProperty.ConnectionString;
-                // The match is case-sensitive on "User ID=" and needs a ';' after the value. For
-                // example, "Data Source=x;User ID=scott;Password=p" yields "SCOTT". Any exception
-                // returns string.Empty.
+                // The match is case-sensitive on "User ID=", and the value runs to the next ';' or
+                // the end. For example, "Data Source=x;User ID=scott;Password=p" yields "SCOTT".
+                // Any exception returns string.Empty.
                 int strStart = connstr.IndexOf("User ID=");
                 strStart = strStart + 8;
                 int strEnd = connstr.IndexOf(";", strStart);
+                if (strEnd < 0)
+                    strEnd = connstr.Length;
                 string userName = connstr.Substring(strStart, strEnd - strStart);
                 return userName.ToUpper();
             }

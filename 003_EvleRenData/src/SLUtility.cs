@@ -146,22 +146,22 @@ namespace EvleRen.Data
                     output = DbType.Byte;
                     break;
                 case "smallmoney":
-                    output = DbType.Single;
+                    output = DbType.Currency;
                     break;
                 case "bit":
                     output = DbType.Boolean;
                     break;
                 case "float":
-                    output = DbType.Single;
+                    output = DbType.Double;
                     break;
                 case "real":
-                    output = DbType.Double;
+                    output = DbType.Single;
                     break;
                 case "datetime":
                     output = DbType.DateTime;
                     break;
                 case "smalldatetime":
-                    output = DbType.Time;
+                    output = DbType.DateTime;
                     break;
                 case "char":
                     output = DbType.AnsiStringFixedLength;
@@ -231,9 +231,9 @@ namespace EvleRen.Data
                     output = DbType.Byte;
                     break;
                 case "SMALLINT":
-                case "MEDIUMINT":
                     output = DbType.Int16;
                     break;
+                case "MEDIUMINT":
                 case "INT":
                     output = DbType.Int32;
                     break;
@@ -256,7 +256,7 @@ namespace EvleRen.Data
                     output = DbType.Date;
                     break;
                 case "TIMESTAMP":
-                    output = DbType.Binary;
+                    output = DbType.DateTime;
                     break;
                 case "TIME":
                     output = DbType.Time;
@@ -275,9 +275,9 @@ namespace EvleRen.Data
                     break;
                 case "BINARY":
                 case "VARBINARY":
+                case "BLOB":
                     output = DbType.Binary;
                     break;
-                case "BLOB":
                 case "TEXT":
                     output = DbType.AnsiStringFixedLength;
                     break;
@@ -336,11 +336,11 @@ namespace EvleRen.Data
                     break;
                 case "DEC":
                 case "INT":
-                case "INTEGER":
                     output = (nullable ? "int?" : "int");
                     break;
                 case "AUTOINC":
                 case "BIGINT":
+                case "INTEGER":
                 case "INT64":
                 case "LARGEINT":
                 case "NUMBER":
@@ -435,16 +435,16 @@ namespace EvleRen.Data
                     output = DbType.Boolean;
                     break;
                 case "CURRENCY":
-                    output = DbType.Double;
+                    output = DbType.Currency;
                     break;
                 case "TIME":
-                case "TIMESTAMP":
-                    output = DbType.DateTime;
+                    output = DbType.Time;
                     break;
+                case "TIMESTAMP":
                 case "DATE":
                 case "DATETEXT":
                 case "DATETIME":
-                    output = DbType.Time;
+                    output = DbType.DateTime;
                     break;
                 case "CHAR":
                 case "TEXT":
@@ -480,6 +480,27 @@ namespace EvleRen.Data
                     break;
             }
             return output;
+        }
+
+        /// <summary>
+        /// 替换SQL语句中的参数前缀，单引号字符串常量中的字符不变。
+        /// </summary>
+        /// <param name="sql">SQL语句</param>
+        /// <param name="oldPrefix">原前缀</param>
+        /// <param name="newPrefix">新前缀</param>
+        /// <returns>string</returns>
+        internal static string ReplacePrefix(string sql, char oldPrefix, char newPrefix)
+        {
+            char[] chars = sql.ToCharArray();
+            bool quoted = false;
+            for (int i = 0; i < chars.Length; i++)
+            {
+                if (chars[i] == '\'')
+                    quoted = !quoted;
+                else if (!quoted && chars[i] == oldPrefix)
+                    chars[i] = newPrefix;
+            }
+            return new string(chars);
         }
     }
 }

@@ -269,9 +269,8 @@ namespace EvleRen.Data
                 conn.Open();
             }
 
-            // Every ':' becomes '@', so ':name' markers work here; a ':' inside a string literal
-            // in the SQL is rewritten as well.
-            commandText = commandText.Replace(":", "@");
+            // Every ':' outside string literals becomes '@', so ':name' markers work here.
+            commandText = SLUtility.ReplacePrefix(commandText, ':', '@');
 
             cmd.CommandType = commandType;
             cmd.CommandText = commandText;

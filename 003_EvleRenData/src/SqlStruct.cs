@@ -20,19 +20,18 @@ namespace EvleRen.Data
         /// <param name="paramField">类型参数</param>
         public SqlStruct(string strSql, ParamField[] paramField)
         {
-            // Every ":" or "@" anywhere in the SQL is rewritten, including ones inside string
-            // literals; a null strSql throws.
+            // Every ":" or "@" outside string literals is rewritten; a null strSql throws.
             if (PersistenceProperty.DatabaseType == DatabaseType.MSSQLServer 
                 || PersistenceProperty.DatabaseType == DatabaseType.DB2)
             {
-                m_SqlString = strSql.Replace(":", "@");
+                m_SqlString = SLUtility.ReplacePrefix(strSql, ':', '@');
                 m_ParamFields = paramField;
             }
             else
             {
                 // Example: "where id=@id" becomes "where id=:id" for any type other than SQL
                 // Server or DB2.
-                m_SqlString = strSql.Replace("@", ":");
+                m_SqlString = SLUtility.ReplacePrefix(strSql, '@', ':');
                 m_ParamFields = paramField;
             }
         }
@@ -57,11 +56,11 @@ namespace EvleRen.Data
                 if (PersistenceProperty.DatabaseType == DatabaseType.MSSQLServer
                     || PersistenceProperty.DatabaseType == DatabaseType.DB2)
                 {
-                    m_SqlString = value.Replace(":", "@");
+                    m_SqlString = SLUtility.ReplacePrefix(value, ':', '@');
                 }
                 else
                 {
-                    m_SqlString = value.Replace("@", ":");
+                    m_SqlString = SLUtility.ReplacePrefix(value, '@', ':');
                 }
             }
         }

@@ -36,7 +36,7 @@ namespace EvleRen.Data.Select.Controls
             for (int i = 0; i < strArrayTemp.Length; i++)
             {
                 string strTemp = strArrayTemp[i];
-                string[] strAll = strTemp.Split('=');
+                string[] strAll = strTemp.Split(new char[] { '=' }, 2);
 
                 if (strAll[0].IndexOf("Data")>-1)  txtSQLiteDB.Text = strAll[1];
             }            
@@ -53,6 +53,7 @@ namespace EvleRen.Data.Select.Controls
             {
                 txtSQLiteDB.Text = openFileDialog1.FileName;
             }
+            openFileDialog1.Dispose();
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace EvleRen.Data.Select.Controls
             string[] rcs = connectionString.Split(new char[] { ';' });
             foreach (string rc in rcs)
             {
-                string[] ss = rc.Split(new char[] { '=' });
+                string[] ss = rc.Split(new char[] { '=' }, 2);
                 // "Data" is tested first because it must catch "Data Source". The later tests only
                 // see the remaining keys.
                 if (ss[0].IndexOf("Data") > -1)
@@ -96,6 +96,7 @@ namespace EvleRen.Data.Select.Controls
             {
                 txtAccessPath.Text = dialog.FileName;
             }
+            dialog.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -51,7 +51,7 @@ namespace EvleRen.Data.Select.Controls
             string[] rcs = connectionString.Split(new char[] { ';' });
             foreach (string rc in rcs)
             {
-                string[] ss = rc.Split(new char[] { '=' });
+                string[] ss = rc.Split(new char[] { '=' }, 2);
                 if (ss[0].IndexOf("Server") > -1)
                 {
                     mysqlServer.Text = ss[1];

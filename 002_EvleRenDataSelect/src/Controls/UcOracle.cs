@@ -47,7 +47,7 @@ namespace EvleRen.Data.Select.Controls
             string[] rcs = connectionString.Split(new char[] { ';' });
             foreach (string rc in rcs)
             {
-                string[] ss = rc.Split(new char[] { '=' });
+                string[] ss = rc.Split(new char[] { '=' }, 2);
                 if (ss[0].IndexOf("Data") > -1)
                 {
                     orcDataSource.Text = ss[1];
