@@ -86,7 +86,7 @@ namespace EvleRen.Data
 			OleDbConnection MyOleDbConnection = new OleDbConnection(PersistenceProperty.ConnectionString);
 			MyOleDbConnection.Open();
 
-            return MyOleDbConnection.BeginTransaction(IsolationLevel.ReadCommitted); ;
+            return MyOleDbConnection.BeginTransaction(IsolationLevel.ReadCommitted);
         }
 
         #endregion
@@ -408,7 +408,7 @@ namespace EvleRen.Data
 		/// <returns></returns>
 		public override ArrayList GetTables()
 		{
-			using (OleDbConnection MyOleDbConnection = new OleDbConnection(@PersistenceProperty.ConnectionString))
+			using (OleDbConnection MyOleDbConnection = new OleDbConnection(PersistenceProperty.ConnectionString))
 			{
 				if (MyOleDbConnection.State == ConnectionState.Closed)
 				{
@@ -455,7 +455,7 @@ namespace EvleRen.Data
                 // one row per column.
                 DataTable dt_keys = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, tablename });
                 //记录主键
-                Dictionary<string, string> IsPrimaryKey = new Dictionary<string, string>();
+                Dictionary<string, string> primaryKeys = new Dictionary<string, string>();
                 foreach (DataRow row in dt_keys.Rows)
                 {
                     Key key = new Key();
@@ -464,7 +464,7 @@ namespace EvleRen.Data
                     a_keys.Add(key);
                     // The value is unused; the dictionary serves only as a set of key column
                     // names.
-                    IsPrimaryKey.Add(key.Name, String.Empty);
+                    primaryKeys.Add(key.Name, String.Empty);
                 }
 
                 //填充schema
@@ -492,7 +492,7 @@ namespace EvleRen.Data
                     // The description starts out as the column name.
                     f.Desc = ColumnName;
 
-                    if (IsPrimaryKey.ContainsKey(ColumnName))
+                    if (primaryKeys.ContainsKey(ColumnName))
                     {
                         f.IsPrimary = true;
                         // Primary key columns are never marked for update.
@@ -506,9 +506,9 @@ namespace EvleRen.Data
                     }
 
 
-                    switch (Convert.ToInt32(row["DATA_TYPE"]))
+                    switch ((OleDbType)Convert.ToInt32(row["DATA_TYPE"]))
                     {
-                        case 3:
+                        case OleDbType.Integer:
                             f.DataType = "int";
                             f.DataType = "数字";
                             // A column of this type that is not nullable and has no default is
@@ -526,18 +526,18 @@ namespace EvleRen.Data
                                 }
                             }
                             break;
-                        case 7:
+                        case OleDbType.Date:
                             f.DataType = "datetime";
                             f.DataType = "日期";
                             break;
-                        case 128:
+                        case OleDbType.Binary:
                             f.DataType = "image";
                             break;
-                        case 130:
-                            int dd = Convert.ToInt32(row["COLUMN_FLAGS"]);
+                        case OleDbType.WChar:
+                            int flags = Convert.ToInt32(row["COLUMN_FLAGS"]);
                             // This holds only for flag values from 128 to 255. For example, 200 >>
                             // 7 is 1, but 384 >> 7 is 3 and falls to the other branch.
-                            if ((dd >> 7) == 1)//大文本类型
+                            if ((flags >> 7) == 1)//大文本类型
                             {
                                 f.DataType = "备注";
                             }
@@ -546,7 +546,7 @@ namespace EvleRen.Data
                                 f.DataType = "文本";
                             }
                             break;
-                        case 11:
+                        case OleDbType.Boolean:
                             f.DataType = "bit";
                             break;
                         // Other type codes leave DataType unset.
