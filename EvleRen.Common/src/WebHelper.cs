@@ -70,12 +70,12 @@ namespace EvleRen.Common
                 Encoding encoding = Encoding.GetEncoding("utf-8");
                 StreamReader reader = new StreamReader(stream, encoding);
                 char[] buffer = new char[256];
-                int count = reader.Read(buffer, 0, 256);
+                int count = reader.Read(buffer, 0, buffer.Length);
                 while (count > 0)
                 {
                     string part = new string(buffer, 0, count);
                     result += part;
-                    count = reader.Read(buffer, 0, 256);
+                    count = reader.Read(buffer, 0, buffer.Length);
                 }
                 stream.Close();
             }
@@ -131,13 +131,13 @@ namespace EvleRen.Common
             Stream responseStream = response.GetResponseStream();
             StreamReader reader = new StreamReader(responseStream, encode);
             char[] buffer = new char[256];
-            int count = reader.Read(buffer, 0, 256);
+            int count = reader.Read(buffer, 0, buffer.Length);
             // An empty response body returns null here, not an empty string.
             string result = null;
             while (count > 0)
             {
                 result += new string(buffer, 0, count);
-                count = reader.Read(buffer, 0, 256);
+                count = reader.Read(buffer, 0, buffer.Length);
             }
             reader.Close();
             response.Close();

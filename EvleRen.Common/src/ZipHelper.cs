@@ -115,11 +115,11 @@ namespace EvleRen.Common
         /// </summary>
         public static DataSet UnzipDs(byte[] data)
         {
-            byte[] kk = Unzip(data);
+            byte[] bytes = Unzip(data);
             data = null;
 
             DataSet ds = new DataSet();
-            StringReader sr = new StringReader(Encoding.UTF8.GetString(kk));
+            StringReader sr = new StringReader(Encoding.UTF8.GetString(bytes));
             ds.ReadXml(sr, XmlReadMode.ReadSchema);
 
 
@@ -140,7 +140,7 @@ namespace EvleRen.Common
             // folder path is not stored.
             using (ICSharpCode.SharpZipLib.Zip.ZipOutputStream zipStream = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(strDestFile)))
             {
-                zipStream.SetLevel(5);
+                zipStream.SetLevel((int)CompressLevel.Default);
                 //创建缓冲区  
                 byte[] buffer = new byte[4096];
                 //创建Zip条目  
@@ -316,7 +316,7 @@ namespace EvleRen.Common
         public static void UnZipDirectory(string zipDirectoryPath, string unZipDirecotyPath)
         {
             byte[] data = new byte[2048];
-            int kk;
+            int size;
             using (ICSharpCode.SharpZipLib.Zip.ZipInputStream s = new ICSharpCode.SharpZipLib.Zip.ZipInputStream(File.OpenRead(zipDirectoryPath)))
             {
                 ICSharpCode.SharpZipLib.Zip.ZipEntry theEntry = null;
@@ -352,10 +352,10 @@ namespace EvleRen.Common
                             while (true)
                             {
 
-                                kk = s.Read(data, 0, data.Length);
-                                if (kk > 0)
+                                size = s.Read(data, 0, data.Length);
+                                if (size > 0)
                                 {
-                                    streamWriter.Write(data, 0, kk);
+                                    streamWriter.Write(data, 0, size);
                                 }
                                 else
                                 {
@@ -476,7 +476,7 @@ namespace EvleRen.Common
             ArrayList fileList = GetAllSubFileList(files, dirs);
             string baseDir = destDir;
             byte[] data = new byte[2048];
-            int i1;
+            int size;
             int baseLength;
             ICSharpCode.SharpZipLib.Zip.ZipEntry entry = null;
             FileStream fs;
@@ -491,7 +491,7 @@ namespace EvleRen.Common
                 }
                 baseLength = baseDir.Length;
 
-                s.SetLevel(9);
+                s.SetLevel((int)CompressLevel.Max);
                 foreach (string file in fileList)
                 {
                     entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(file.Remove(0, baseLength));
@@ -504,10 +504,10 @@ namespace EvleRen.Common
                         {
                             do
                             {
-                                i1 = fs.Read(data, 0, data.Length);
-                                s.Write(data, 0, i1);
+                                size = fs.Read(data, 0, data.Length);
+                                s.Write(data, 0, size);
                             }
-                            while (i1 > 0);
+                            while (size > 0);
                         }
                     }
                 }
@@ -535,7 +535,7 @@ namespace EvleRen.Common
                 }
                 int baseLength = destDir.Length;
 
-                s.SetLevel(9);
+                s.SetLevel((int)CompressLevel.Max);
                 foreach (string file in fileList)
                 {
                     entry = new ICSharpCode.SharpZipLib.Zip.ZipEntry(file.Remove(0, baseLength));//去掉相对目录（只保留要压缩的目录即可）
