@@ -354,25 +354,25 @@ namespace EvleRen.Data
             // Only the primary key's columns: KEYCOLUSE also lists unique and foreign key columns.
             string sql = "SELECT * FROM SYSCAT.KEYCOLUSE WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName +
                 "' AND CONSTNAME IN (SELECT CONSTNAME FROM SYSCAT.TABCONST WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName + "' AND TYPE='P')";
-            Dictionary<string, string> tableAttributes = new Dictionary<string, string>();
+            Dictionary<string, string> primaryKeys = new Dictionary<string, string>();
             foreach (DataRow keyRow in this.ExecuteDataset(sql).Tables[0].Rows)
             {
                 Key key = new Key();
                 key.Name = keyRow["COLNAME"].ToString();
                 pks.Add(key.Name);
-                tableAttributes.Add(key.Name, "");
+                primaryKeys.Add(key.Name, "");
                 pk.Add(key);
             }
             sql = "SELECT * FROM SYSCAT.COLUMNS WHERE TABSCHEMA=CURRENT SCHEMA AND TABNAME='" + quotedName + "' ORDER BY COLNO";
-            DataRowCollection TablesAttributes = this.ExecuteDataset(sql).Tables[0].Rows;
-            DataSet dataSetForCheck = new DataSet();
+            DataRowCollection columnRows = this.ExecuteDataset(sql).Tables[0].Rows;
+            DataSet dataSetForCheck;
             // Double quotes are doubled inside a delimited identifier, so the name is matched
             // case-sensitively as written.
             string quotedIdentifier = "\"" + (tablename == null ? string.Empty : tablename.Replace("\"", "\"\"")) + "\"";
             // 'where 1=2' returns no rows but gives the column metadata, from which the .NET types
             // are taken.
             dataSetForCheck = this.ExecuteDataset("select * from " + quotedIdentifier + " where 1=2", "Table");
-            foreach (DataRow dr1 in TablesAttributes)
+            foreach (DataRow dr1 in columnRows)
             {
                 Fieldex fs = new Fieldex();
                 fs.Name = dr1["COLNAME"].ToString();
@@ -394,7 +394,7 @@ namespace EvleRen.Data
                         }
                     }
                 }
-                if (tableAttributes.ContainsKey(fs.Name))
+                if (primaryKeys.ContainsKey(fs.Name))
                 {
                     fs.IsPrimary = true;
                 }

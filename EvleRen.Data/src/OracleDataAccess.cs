@@ -82,9 +82,9 @@ namespace EvleRen.Data
             // Each transaction gets its own new connection, opened here and held by the returned
             // transaction. The caller must commit or roll back, then close that connection.
             // Isolation is always ReadCommitted.
-            OracleConnection oleConn = new OracleConnection(PersistenceProperty.ConnectionString);
-            oleConn.Open();
-            return oleConn.BeginTransaction(IsolationLevel.ReadCommitted);
+            OracleConnection conn = new OracleConnection(PersistenceProperty.ConnectionString);
+            conn.Open();
+            return conn.BeginTransaction(IsolationLevel.ReadCommitted);
         }
 
         /// <summary>
