@@ -193,8 +193,6 @@ namespace EvleRen.Common
         /// <returns></returns>
         public static string FormatFileSize(long size)
         {
-            string mStr = "";
-
             string[] unit = {"B", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB", "NB", "DB"};
             double s = size;
             int p = 0;
@@ -206,8 +204,7 @@ namespace EvleRen.Common
                 if (p == 4)
                     break;
             }
-            mStr = s.ToString("F2") + unit[p];
-            return mStr;
+            return s.ToString("F2") + unit[p];
         }
 
         /// <summary>

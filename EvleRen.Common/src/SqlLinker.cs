@@ -15,7 +15,7 @@ namespace EvleRen.Common
     /// </summary>
     public class SqlLinker
     {
-        private List<string> arrl = new List<string>();
+        private List<string> clauses = new List<string>();
 
         public string LinkType
         {
@@ -55,7 +55,7 @@ namespace EvleRen.Common
         private void _appent(string sqlpath)
         {
             //包一层括号是为了逻辑清晰
-            arrl.Add("(" + sqlpath + ")");
+            clauses.Add("(" + sqlpath + ")");
         }
 
         private static string EscapeValue(string value)
@@ -152,7 +152,7 @@ namespace EvleRen.Common
         {
             StringBuilder allsqlpath = new StringBuilder();
 
-            for (int i = 0; i < arrl.Count; i++)
+            for (int i = 0; i < clauses.Count; i++)
             {
                 //第一次追加前面不要添加逻辑关键字
                 if (i != 0)
@@ -160,7 +160,7 @@ namespace EvleRen.Common
                     allsqlpath.Append(_linktype);//添加累积条件间的逻辑连接符
                 }
                 allsqlpath.Append(" ");
-                allsqlpath.Append(arrl[i].ToString());
+                allsqlpath.Append(clauses[i]);
                 allsqlpath.Append(" ");
             }
             return allsqlpath.ToString();

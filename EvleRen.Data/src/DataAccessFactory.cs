@@ -23,7 +23,6 @@ namespace EvleRen.Data
         {
             // Returns null for any database type without a case below, so callers must check the
             // result.
-            IDataAccess either = null;
             string typeName = "";
             // Each type name is assembly-qualified, so Type.GetType can load it from this assembly
             // by name alone.
@@ -56,9 +55,7 @@ namespace EvleRen.Data
             Type type = Type.GetType(typeName);
             // Every concrete data access class must have a public constructor that takes the
             // connection string as its only argument.
-            either = (IDataAccess)Activator.CreateInstance(type, PersistenceProperty.ConnectionString);
-
-            return either;            
+            return (IDataAccess)Activator.CreateInstance(type, PersistenceProperty.ConnectionString);
         }
     }
 }

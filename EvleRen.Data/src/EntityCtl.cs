@@ -347,10 +347,8 @@ namespace EvleRen.Data
 			TableArrayList tables = new TableArrayList();
 			tables.Add(table);
 
-			TableMember member = new TableMember();
-			// The member from FillEntityMember replaces the one just created. Its Name is then set
-			// here from tableName.
-			member = FillEntityMember(tableName);
+			// The member comes from FillEntityMember and is named after tableName.
+			TableMember member = FillEntityMember(tableName);
 			member.Name = tableName;
 			tableDef.Add(member);
 

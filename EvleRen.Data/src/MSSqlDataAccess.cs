@@ -407,7 +407,6 @@ namespace EvleRen.Data
             keyParas.Add(new QueryParameter("@table_name", tablename));
             dc= base.ExecuteDataset(CommandType.StoredProcedure,"sp_columns",keyParas).Tables[0].Rows;
 
-            ds2 = new DataSet();
             // Doubling "]" keeps the name inside the bracketed identifier, so a name such as a]b
             // becomes [a]]b].
             string quotedName = tablename == null ? null : tablename.Replace("]", "]]");

@@ -303,7 +303,7 @@ namespace EvleRen.Data
             {
                 Fieldex fl = new Fieldex();
 
-                fl.IsNull = dr["IS_NULLABLE"].ToString().ToLower() == "yes" ? true : false;
+                fl.IsNull = dr["IS_NULLABLE"].ToString().ToLower() == "yes";
                 fl.Ordinal = Convert.ToInt32(dr["ORDINAL_POSITION"]);
                 string name = dr["COLUMN_NAME"].ToString();
                 fl.Name = name;

@@ -81,7 +81,7 @@ namespace EvleRen.Data
             using (SQLiteConnection connection = new SQLiteConnection(PersistenceProperty.ConnectionString))
             {
                 SQLiteCommand cmd = new SQLiteCommand();
-                PrepareCommand(cmd, connection, (SQLiteTransaction)null, commandType, commandText, commandParameters);
+                PrepareCommand(cmd, connection, null, commandType, commandText, commandParameters);
                 SQLiteDataAdapter ad = new SQLiteDataAdapter(cmd);
                 // A null or empty table name lets Fill use its default table naming; whitespace is
                 // not treated as empty here.
@@ -115,7 +115,7 @@ namespace EvleRen.Data
             using (SQLiteConnection connection = new SQLiteConnection(PersistenceProperty.ConnectionString))
             {
                 SQLiteCommand cmd = new SQLiteCommand();
-                PrepareCommand(cmd, connection, (SQLiteTransaction)null, CommandType.Text, commandText, commandParameters);
+                PrepareCommand(cmd, connection, null, CommandType.Text, commandText, commandParameters);
                 SQLiteDataAdapter ad = new SQLiteDataAdapter(cmd);
                 // Paging only applies when a table name is given; with no name every row is filled
                 // and startRecord and maxRecords are ignored.
@@ -216,7 +216,7 @@ namespace EvleRen.Data
             SQLiteCommand cmd = new SQLiteCommand();
             try
             {
-                PrepareCommand(cmd, connection, (SQLiteTransaction)null, commandType, commandText, commandParameters);
+                PrepareCommand(cmd, connection, null, commandType, commandText, commandParameters);
                 SQLiteDataReader rdr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 cmd.Parameters.Clear();
 
@@ -238,7 +238,7 @@ namespace EvleRen.Data
             using (SQLiteConnection connection = new SQLiteConnection(PersistenceProperty.ConnectionString))
             {
                 SQLiteCommand cmd = new SQLiteCommand();
-                PrepareCommand(cmd, connection, (SQLiteTransaction)null, commandType, commandText, commandParameters);
+                PrepareCommand(cmd, connection, null, commandType, commandText, commandParameters);
                 object val = cmd.ExecuteScalar();
                 cmd.Parameters.Clear();
                 return val;

@@ -39,8 +39,7 @@ namespace EvleRen.Data.Select.Controls
         public string GetConntectString()
         {
             StringBuilder stb = new StringBuilder(100);
-            String temp4Data = "Database={0};User id={1};Password={2};Server={3}";
-            stb.Append(String.Format(temp4Data, db2DataBase.Text, db2User.Text, db2Pwd.Text, db2IP.Text));
+            stb.Append(String.Format("Database={0};User id={1};Password={2};Server={3}", db2DataBase.Text, db2User.Text, db2Pwd.Text, db2IP.Text));
             return stb.ToString();
         }
 

@@ -41,8 +41,7 @@ namespace EvleRen.Data.Select.Controls
         public string GetConntectString()
         {
             StringBuilder stb = new StringBuilder(100);
-            String temp4Data = "Server={0};Port={1};Database={2};User Id={3};Password={4}";
-            stb.Append(String.Format(temp4Data, mysqlServer.Text, mysqlPort.Text, mysqlDataBase.Text, mysqlUser.Text, mysqlPwd.Text));
+            stb.Append(String.Format("Server={0};Port={1};Database={2};User Id={3};Password={4}", mysqlServer.Text, mysqlPort.Text, mysqlDataBase.Text, mysqlUser.Text, mysqlPwd.Text));
             return stb.ToString();
         }
 

@@ -37,8 +37,7 @@ namespace EvleRen.Data.Select.Controls
         public string GetConntectString()
         {
             StringBuilder stb = new StringBuilder(100);
-            String temp4Data = "Data Source={0};User ID={1};Password={2};";
-            stb.Append(String.Format(temp4Data, orcDataSource.Text, orcUser.Text, orcPwd.Text));
+            stb.Append(String.Format("Data Source={0};User ID={1};Password={2};", orcDataSource.Text, orcUser.Text, orcPwd.Text));
             return stb.ToString();
         }
 
