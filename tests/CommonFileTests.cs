@@ -11,7 +11,7 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// FileHelper, IniHelper and ZipHelper (C2-C5, C17, C18).
+    /// FileHelper, IniHelper and ZipHelper.
     /// </summary>
     public class CommonFileTests
     {

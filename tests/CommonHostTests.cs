@@ -11,7 +11,7 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// What rests on the host: the trial in the registry, HTTP and the browser (C9, C12, C13).
+    /// What rests on the host: the trial in the registry, HTTP and the browser.
     /// </summary>
     public class CommonHostTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// Text helpers, logging and this machine's facts (C1, C6-C8, C10, C11, C14-C16).
+    /// Text helpers, logging and this machine's facts.
     /// </summary>
     public class CommonTextTests
     {

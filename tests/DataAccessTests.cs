@@ -12,8 +12,8 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// The data layer's jobs (A1-A4, A6-A10) through DataAccessFactory, with PersistenceProperty set
-    /// as FrmDBSet leaves it; run on SQLite and on MySQL.
+    /// The data layer through DataAccessFactory, with PersistenceProperty set as FrmDBSet leaves it;
+    /// run on SQLite and on MySQL.
     /// </summary>
     public abstract class DataAccessTests : IDisposable
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// The data layer's rules that need no server (A1 for the back ends without one, A11, A12).
+    /// The data layer's rules that need no server: the back ends without one, SLUtility and the parameter prefixes.
     /// </summary>
     public class DataRulesTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace EvleRen.Tests
 {
     /// <summary>
-    /// The dialogs and their panels (D1-D4, C20), shown for real on the display.
+    /// The dialogs and their panels, shown for real on the display.
     /// </summary>
     public class DataSelectTests
     {
