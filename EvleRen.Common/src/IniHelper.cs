@@ -54,7 +54,7 @@ namespace EvleRen.Common
         {
             string path = Application.StartupPath + @"\app.ini";
             var temp = new StringBuilder(255);
-            GetPrivateProfileString(Section, Key, "", temp, 255, path);
+            GetPrivateProfileString(Section, Key, "", temp, temp.Capacity, path);
             return temp.ToString();
         }
 
@@ -67,7 +67,7 @@ namespace EvleRen.Common
         public static string ReadValue(string path, string Section, string Key)
         {
             var temp = new StringBuilder(255);
-            GetPrivateProfileString(Section, Key, "", temp, 255, path);
+            GetPrivateProfileString(Section, Key, "", temp, temp.Capacity, path);
             return temp.ToString();
         }
     }

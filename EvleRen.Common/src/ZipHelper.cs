@@ -186,7 +186,7 @@ namespace EvleRen.Common
                     using (FileStream streamWriter = File.Create(strDestFile))
                     {
                         int size = 4096;
-                        byte[] data = new byte[4096];
+                        byte[] data = new byte[size];
                         while (true)
                         {
                             size = s.Read(data, 0, data.Length);
